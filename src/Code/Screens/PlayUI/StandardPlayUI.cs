@@ -1,23 +1,15 @@
 using System.Runtime.InteropServices;
-using Assets.Code.Math;
 using Assets.Code.Models;
 using Assets.Code.Screens.Bindings;
 using Assets.Code.Screens.Game;
-using Assets.Code.Screens.Game.Types.Shared;
-using Assets.Code.Screens.Loading;
 using Assets.Code.UI;
-using Assets.Code.UI.Render;
 using Code.events;
-using com.beltelor.LORVARELGame.Components.Advertisments;
 using com.beltelor.LORVARELGame.Components.Audio;
-using com.beltelor.LORVARELGame.Components.Colors;
 using com.beltelor.LORVARELGame.Components.Controller;
-using com.beltelor.LORVARELGame.Components.Time;
 using com.beltelor.LORVARELGame.unity_serialization;
 using com.beltelor.LORVARELGame.unity_serialization.colors;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Components.Interfaces;
-using com.beltelor.LORVARELLib.drawer_attributes;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Logger;
@@ -85,7 +77,7 @@ namespace Assets.Code.Screens.PlayUI {
 
       public Init(
         StandardPlayUI backing, StandardPlayUIConstructorParams parameters
-      ) {
+      ) : base(backing) {
         this.backing = backing;
  
         backing.uIPosition.localPosition = new Vector3(

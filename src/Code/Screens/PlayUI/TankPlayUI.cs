@@ -18,7 +18,6 @@ using UnityEngine.UI;
 using com.beltelor.LORVARELLib.Components;
 using Code.events;
 using com.beltelor.LORVARELGame.Components.Audio;
-using com.beltelor.LORVARELLib.Concurrent;
 using Object = UnityEngine.Object;
 
 namespace Assets.Code.Screens.PlayUI
@@ -118,7 +117,7 @@ namespace Assets.Code.Screens.PlayUI
                     var fireClickButton = new PlayUIButton(
                         backing, go: new[] {backing.fireClick.gameObject},
                         controls: new[] {InputController.playerActions.x, InputController.playerActions.zeroKey});
-                    fireClickButton.onDown.subscribeWhileAlive(backing, __ =>
+                    fireClickButton.onDown.join(editorFireClick).subscribeWhileAlive(backing, __ =>
                     {
                         if (currentCooldown < 0)
                         {

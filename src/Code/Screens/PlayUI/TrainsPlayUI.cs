@@ -1,13 +1,11 @@
 using System;
 using System.Linq;
 using Assets.Code;
-using Assets.Code.Game;
 using Assets.Code.Models;
 using Assets.Code.Screens.Bindings;
 using Assets.Code.UI;
 using Code.events;
 using com.beltelor.LORVARELGame.Components.Controller;
-using com.beltelor.LORVARELGame.Components.Time;
 using com.beltelor.LORVARELGame.unity_serialization;
 using com.beltelor.LORVARELGame.unity_serialization.colors;
 using com.beltelor.LORVARELLib.Components;

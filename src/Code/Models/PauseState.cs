@@ -1,0 +1,3 @@
+namespace Assets.Code.Models {
+  public enum PauseState { RUNNING, PAUSED }
+}

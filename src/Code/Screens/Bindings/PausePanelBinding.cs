@@ -1,0 +1,5 @@
+using UnityEngine;
+
+namespace Assets.Code.Screens.Bindings {
+  public class PausePanelBinding : MonoBehaviour {}
+}
