@@ -80,7 +80,7 @@ namespace UnityEngine {
     public Vector3 localPosition;
     public Quaternion localRotation = Quaternion.identity;
 
-    // The game sets these on root objects only.
+    // The game sets world values on root objects only, and parents keeping local ones.
     public Vector3 position {
       get => parent == null ? localPosition : parent.position + parent.rotation * localPosition;
       set => localPosition = value;
