@@ -78,7 +78,7 @@ static class Program {
     set(ui, "healthBar", option(new HealthBarBindingOption(), healthBar));
     var healthFill = healthBar == null ? null : set(healthBar, "fill", image(healthBar));
     var backBinding = make("back", gui, active: false).AddComponent<BackButtonBinding>();
-    set(ui, "backButtonOpt", option(new BackButtonBindingOption(), backBinding));
+    set(ui, "backButtonOpt", option(new BackButtonBindingOption(), has("noback") ? null : backBinding));
     var back = backBinding.backButton = backBinding.gameObject.AddComponent<BackButton>();
     back.button = back.gameObject.AddComponent<Button>();
     back.buttonPressed.onInvoke += () => Console.WriteLine("[back] pressed");

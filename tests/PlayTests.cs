@@ -51,6 +51,7 @@ public class PlayTests {
   [InlineData("standard", "gui 75 |", "banner on")]
   [InlineData("standard paused", "gui 0 |", "banner on\nbanner off")]
   [InlineData("standard", "health shown 0.33", "hp 1")]
+  [InlineData("standard noback", "input FORWARD -1 |", "down go\ndown right")]
   [InlineData("standard nohp", "health hidden")]
   [InlineData("standard nohealthbar", "[error] Initializing StandardPlayUI(ui) with healthBar, but it is not defined!")]
   [InlineData("standard", "go hidden | tilt zones hidden", "controls off")]

@@ -100,6 +100,7 @@ namespace Assets.Code.Screens.PlayUI {
           backing, b => backing.uIPosition.localPosition = new Vector3(0, b ? backing.bannerOffsetY : 0)
         );
 
+        IRxVal<bool> buttonPressed = new RxRef<bool>(false);
         foreach (var button in backing.backButtonOpt.value) {
           var backButton = button.backButton;
           button.enable();
@@ -107,7 +108,7 @@ namespace Assets.Code.Screens.PlayUI {
             backing, go: new[] {backButton.button.gameObject}, 
             controls: new[] {InputController.playerActions.b}
           );
-          IRxVal<bool> buttonPressed = ObservableOps.join(
+          buttonPressed = ObservableOps.join(
             backButtonClick.onDown.map(_ => {
               backButton.buttonPressed.invoke();
               return true;
@@ -116,14 +117,13 @@ namespace Assets.Code.Screens.PlayUI {
               backButton.buttonReleased.invoke();
               return false;
             })).toRxVal(false);
-
-
-          IRxVal<Tpl<Tpl<bool, bool>, float>> inputObs = RxValOps.zip(
-              goForward,
-              buttonPressed)
-              .zip(tilt);
-          inputObs.subscribeWhileAlive(backing, dma);
         }
+
+        IRxVal<Tpl<Tpl<bool, bool>, float>> inputObs = RxValOps.zip(
+            goForward,
+            buttonPressed)
+            .zip(tilt);
+        inputObs.subscribeWhileAlive(backing, dma);
 
         if (parameters.hpOpt.isDefined) {
           var hp = parameters.hpOpt.get;
