@@ -89,8 +89,7 @@ namespace Assets.Code.Screens.PlayUI
                 var rightCannonTiltObs = rightCannonTiltButton.onDown.map(_ => -1f).join(
                     rightCannonTiltButton.onUp.map(_ => 0.0f));
 
-                var aaa = leftCannonTiltObs.join(rightCannonTiltObs).toRxVal(0.0f);
-                aaa.subscribeWhileAlive(backing, a => cannonTilt = a);
+                leftCannonTiltObs.join(rightCannonTiltObs).toRxVal(0.0f).subscribeWhileAlive(backing, a => cannonTilt = a);
             }
 
             public void onFixedUpdate()
