@@ -7,10 +7,9 @@ namespace Assets.MiniScripts.Util
     {
         public override Color SetColor(Color color = new Color())
         {
-            int i = 0;
             foreach (var material in component.materials)
             {
-                component.materials[i++].color = color;
+                material.color = color;
             }
 
             return originalColor;
