@@ -69,7 +69,7 @@ namespace Assets.Code.Screens.PlayUI {
         $"Initializing {nameof(StandardPlayUI)}({backing.name}) with {property}, " + 
         "but it is not defined!";
 
-      void dma(Tpl<Tpl<bool, bool>, float> input) =>
+      void setCarInput(Tpl<Tpl<bool, bool>, float> input) =>
         carInput = new PlayScreen.CarInput(
           BaseCar.driveMode(input._1._1, input._1._2),
           input._2
@@ -123,7 +123,7 @@ namespace Assets.Code.Screens.PlayUI {
             goForward,
             buttonPressed)
             .zip(tilt);
-        inputObs.subscribeWhileAlive(backing, dma);
+        inputObs.subscribeWhileAlive(backing, setCarInput);
 
         if (parameters.hpOpt.isDefined) {
           var hp = parameters.hpOpt.get;
