@@ -44,7 +44,7 @@ namespace Assets.Code.Screens.PlayUI
 
             public new void Dispose() => tracker.Dispose();
 
-            protected readonly DisposableTracker tracker = new DisposableTracker();
+            protected new readonly DisposableTracker tracker = new DisposableTracker();
             
             public Init(TankCannonTiltPlayUI backing, StandardPlayUIConstructorParams parameters) : base(backing, parameters)
             {

@@ -37,7 +37,7 @@ namespace Assets.Code.Screens.PlayUI
         public new class Init : StandardPlayUI.Init, IDisposable
         { 
             private readonly TankPlayUI backing;
-            protected readonly DisposableTracker dmc = new DisposableTracker();
+            protected readonly DisposableTracker tracker = new DisposableTracker();
 
             private float currentCooldown;
             private Option<float> fireCooldown = Option<float>.None;
@@ -45,7 +45,7 @@ namespace Assets.Code.Screens.PlayUI
             
             private readonly Subject<Unit> editorFireClick = Subject<Unit>.create();
 
-            public void Dispose() => dmc.Dispose();
+            public void Dispose() => tracker.Dispose();
 
             public void onUpdate()
             {
@@ -96,7 +96,7 @@ namespace Assets.Code.Screens.PlayUI
                 this.backing = backing;
 
                 backing.onUpdate += onUpdate;
-                dmc.track(new Subscription(() =>
+                tracker.track(new Subscription(() =>
                 {
                     if (Log.isDebug) Log.rdebug($"Unsubscribing from handlers: {this}");
                     backing.onUpdate -= onUpdate;
