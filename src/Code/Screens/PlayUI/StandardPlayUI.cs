@@ -81,9 +81,9 @@ namespace Assets.Code.Screens.PlayUI {
         this.backing = backing;
  
         backing.uIPosition.localPosition = new Vector3(
- 	        0,
- 	        (_pauseState.value == PauseState.PAUSED) ? 75 : 0
-      	);
+          0,
+          (_pauseState.value == PauseState.PAUSED) ? backing.bannerOffsetY : 0
+        );
 
         go = new PlayUIButton(
           backing, go: new[] {backing.goZone.gameObject},
